@@ -105,9 +105,7 @@ public class PlayerManager : MonoBehaviour {
         playerSavedString["day"] = day;
         playerSavedString["month"] = month;
         playerSavedString["year"] = year;
-        // Stores the current sign-in state as a bool, which SetPlayerSaveVars does not read back;
-        // signIn is read but never written here.
-        playerSavedString["shouldAutoSignInGPS"] = GooglePlayGamesController.instance.GetPlatform().IsAuthenticated();
+        playerSavedString["signIn"] = GooglePlayGamesController.instance.GetPlatform().IsAuthenticated() ? 1 : 0;
         playerSavedString["firstPlay"] = firstPlay;
 
         Dictionary<string, object> saveString = new Dictionary<string, object>();

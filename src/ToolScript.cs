@@ -63,6 +63,12 @@ public static class ToolScript
         EZAnimator.instance.Stop(iGameObject, iEnd);
     }
 
+    // Splits a comma-separated row into its fields.
+    public static string[] ParseRow(string iRow)
+    {
+        return iRow.Split(',');
+    }
+
     //Methods reading save file
 
     public static bool GetBoolFromDict(string iKey, Dictionary<string, object> iDictionary)

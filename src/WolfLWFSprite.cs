@@ -83,7 +83,7 @@ public class WolfLWFSprite : LWFSprite
         {
             if (pair.Trim() == string.Empty) continue;
 
-            string[] rowSplit = GHTool.ParseRow(pair);
+            string[] rowSplit = ToolScript.ParseRow(pair);
 
             string animStr = rowSplit[0].Trim();
             int level = 1;

@@ -76,7 +76,7 @@ public class WolfPackLWFSprite : LWFSprite
 		foreach ( var row in animationFlagText.Split(new char[] { '\n' }) ) {
 			if ( row.Trim() == String.Empty )
 				continue;
-			var parsedRow = GHTool.ParseRow(row);
+			var parsedRow = ToolScript.ParseRow(row);
 			//parsed format for header: (animation name)(level number)
 			var header = parsedRow[0].Trim();
 			int sound = 1;

@@ -1,0 +1,14 @@
+public enum HazardID
+{
+    Jump,
+    Dive,
+    BreakAll,
+    BreakUp,
+    BreakDown,
+    FlySolidUp,
+    FlySolidMiddle,
+    FlySolidDown,
+    FlyBreakUp,
+    FlyBreakMiddle,
+    FlyBreakDown,
+}

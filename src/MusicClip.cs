@@ -1,0 +1,6 @@
+// Indexes AudioManager.musicClips.
+public enum MusicClip
+{
+    MenuMusic,
+    LevelMusic,
+}
