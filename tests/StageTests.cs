@@ -19,6 +19,7 @@ public class StageTests : SceneTest
         host.Wait(0.5f);
 
         Assert.Contains("sound: LevelMusic", output.ToString());
+        Assert.Equal(WolfPackLWFSprite.Animations.IntroStart, WolfModel.instance.wolfPackLWF.currentAnimation);
         Assert.Equal(0f, Distance);
         Assert.False(Character.CanSwipe());
         host.Wait(1.5f);
@@ -26,6 +27,7 @@ public class StageTests : SceneTest
         Assert.True(Character.CanSwipe());
         Assert.Equal(((int)(Distance / 10)).ToString(), HudManager.instance.scoreText.Text);
         Assert.True(IsIn(HudManager.instance.pauseButton));
+        Assert.Equal(WolfPackLWFSprite.Animations.Run, WolfModel.instance.wolfPackLWF.currentAnimation);
     }
 
     [Fact]

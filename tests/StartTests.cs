@@ -61,4 +61,32 @@ public class StartTests : SceneTest
         Assert.Equal(3, Player.heart);
         Assert.Equal("x2", Game.giftPanel.countText.Text);
     }
+
+    [Fact]
+    public void TheGameSavesEveryTwoMinutes()
+    {
+        Start();
+        host.Wait(118f);
+        Assert.Empty(System.IO.Directory.GetFiles(".", "BJs_SAVE_FILE_*.adat"));
+        host.Wait(2f);
+        Assert.Single(System.IO.Directory.GetFiles(".", "BJs_SAVE_FILE_*.adat"));
+    }
+
+    [Fact]
+    public void LayoutFollowsScreenFractionsTheAspectRuleAndAnchors()
+    {
+        Start();
+        GameObject pause = HudManager.instance.pauseButton.gameObject;
+        Assert.Equal(new Vector3(1013.5f, 8.5f, -1f), ToolScript.GetBakedPosition(pause, true));
+
+        // the collider's top left corner on the spot
+        pause.GetComponent<UILocationInfo>().anchor = UILocationInfo.Anchor.TopLeft;
+        Assert.Equal(new Vector3(1015.5f, 7.5f, -1f), ToolScript.GetBakedPosition(pause, true));
+
+        // below an aspect of 1.5 the vertical unit shrinks
+        Screen.width = 800;
+        Screen.height = 600;
+        pause.GetComponent<UILocationInfo>().anchor = UILocationInfo.Anchor.Center;
+        Assert.Equal(new Vector3(1012f, 0.85f * 10f * (4f / 3f) / 1.5f, -1f), ToolScript.GetBakedPosition(pause, true));
+    }
 }
