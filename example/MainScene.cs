@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class MainScene
 {
-    public static readonly string[] stageNames = Enum.GetNames(typeof(StageID));
+    private static readonly string[] stageNames = Enum.GetNames(typeof(StageID));
 
     public static void Load(bool android)
     {

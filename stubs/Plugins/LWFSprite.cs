@@ -15,11 +15,11 @@ public class LWFSprite : MonoBehaviour
     public int clipStart { get; private set; }
     public int clipCount { get; private set; }
     public bool isPlaying { get; private set; }
-    public bool isLoaded { get; private set; }
     float frame;
     bool looped;
 
-    public void Initialize() { isLoaded = true; }
+    // There are no animation bytes to load here.
+    public void Initialize() { }
 
     public void PlayLoopedClip(int startFrame, int frameCount) { PlayClip(startFrame, frameCount, true); }
     public void PlayClipOnce(int startFrame, int frameCount) { PlayClip(startFrame, frameCount, false); }
