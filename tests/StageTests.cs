@@ -140,10 +140,11 @@ public class StageTests : SceneTest
     }
 
     [Fact]
-    public void GoingHomeTweensTheBlackBoxAcross()
+    public void GoingHomeTweensTheBlackBoxAcrossAndStopsTheWolves()
     {
         Start();
         EnterStage();
+        host.Wait(1f); // the pack's intro is over: the wolves run
         host.TapOn(HudManager.instance.pauseButton);
         host.TapOn(Game.pausePanel.homeButton);
         Transform blackBox = Game.blackBox.transform;
@@ -154,6 +155,17 @@ public class StageTests : SceneTest
         Assert.Equal(1000f - 30f, blackBox.position.x, 0); // a view width left: off screen
         Assert.True(IsIn(Game.mainScreen));
         Assert.False(IsIn(HudManager.instance.pauseButton));
+
+        // no wolf attack reaches the menu player
+        host.Wait(60f);
+        Assert.False(IsIn(Game.revivePanel) || IsIn(Game.levelEndPanel));
+        Assert.Equal(3, Character.lives);
+
+        // the next stage's intro lets them run again
+        host.TapOn(Game.mainScreen.playButton);
+        host.Wait(2.5f);
+        Assert.True(WolfModel.instance.wolfPackLWF.isPlaying);
+        Assert.Equal(WolfPackLWFSprite.Animations.Run, WolfModel.instance.wolfPackLWF.currentAnimation);
     }
 
     [Fact]
