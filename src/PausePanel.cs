@@ -33,6 +33,7 @@ public class PausePanel : MonoBehaviour
     {
         AudioManager.instance.PlaySound(SoundClip.ButtonClick);
         Time.timeScale = 1;
+        WolfModel.instance.StopAllCoroutines();
         WolfModel.instance.PauseWolves(true);
         GameManager.instance.HidePausePanel();
         GameManager.instance.ShowMainScreen();

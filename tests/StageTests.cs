@@ -161,6 +161,15 @@ public class StageTests : SceneTest
         Assert.False(IsIn(Game.revivePanel) || IsIn(Game.levelEndPanel));
         Assert.Equal(3, Character.lives);
 
+        // home again before the pack's intro is over
+        host.TapOn(Game.mainScreen.playButton);
+        host.Wait(1.2f);
+        host.TapOn(HudManager.instance.pauseButton);
+        host.TapOn(Game.pausePanel.homeButton);
+        host.Wait(60f);
+        Assert.False(IsIn(Game.revivePanel) || IsIn(Game.levelEndPanel));
+        Assert.Equal(3, Character.lives);
+
         // the next stage's intro lets them run again
         host.TapOn(Game.mainScreen.playButton);
         host.Wait(2.5f);

@@ -121,6 +121,11 @@ namespace UnityEngine
             foreach (var routine in coroutines.Where(r => r.owner == owner && r.name == name)) routine.done = true;
         }
 
+        internal static void StopAllCoroutines(MonoBehaviour owner)
+        {
+            foreach (var routine in coroutines.Where(r => r.owner == owner)) routine.done = true;
+        }
+
         static bool Step(Coroutine routine)
         {
             try

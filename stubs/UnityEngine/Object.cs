@@ -162,6 +162,7 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
+        public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
