@@ -183,6 +183,9 @@ public class GameManager : MonoBehaviour
         ToolScript.MoveIn(mainScreen.gameObject);
         mainScreen.Init();
 
+        // audio
+        AudioManager.instance.PlayMusic(MusicClip.MenuMusic);
+
         yield return new WaitForSeconds(blackTweenTime / 2f);
     }
 

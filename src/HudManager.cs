@@ -26,7 +26,7 @@ public class HudManager : MonoBehaviour
 
         // Hidden from Awake, so pausing stays disabled until ShowLevelHud runs for a level.
         this.HideLevelHud();
-        canPause = true;
+        canPause = false;
     }
 
     // Use this for initialization

@@ -172,7 +172,7 @@ public class InputManager : MonoBehaviour
 
             hitPosition = touch.position;
 
-            if (touch.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began && fingerId < touchBeginPositions.Length)
             {
                 // Begin and previous positions are equal at the start, so the first move measures
                 // from the touch-down point.

@@ -150,8 +150,6 @@ public class SaveManager : MonoBehaviour {
         {
             string targetPath = Application.persistentDataPath;
             temp = targetPath.Replace(".apk", "/Documents/");
-
-            temp = temp.Replace("app", "");
         }
         return temp;
     }

@@ -616,6 +616,7 @@ public class StageController : MonoBehaviour
         groundSprite.gameObject.SetActive(true);
         prefab = Instantiate(stageGroundPrefabs[0]) as GameObject;
         groundSprite = prefab;
+        groundSprite.gameObject.transform.position = initPosGround;
 
         distanceTravelled = 0f;
         lastHazzard = 0f;

@@ -174,10 +174,11 @@ public class WolfLWFSprite : LWFSprite
         if (CharacterModel.instance != null)
             level = CharacterModel.instance.currentLevel;
        
-        LWFAnimationInfo ret;
+        LWFAnimationInfo ret = null;
         // Level comes from the character model, or 1 without one; a level absent from the file
-        // throws here.
-        allAnimations[level].TryGetValue(anim, out ret);
+        // gives null.
+        if (allAnimations.ContainsKey(level))
+            allAnimations[level].TryGetValue(anim, out ret);
         
         return ret;
     }

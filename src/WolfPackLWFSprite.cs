@@ -155,10 +155,10 @@ public class WolfPackLWFSprite : LWFSprite
     	
 		}
 		
-		LWFAnimationInfo info;
-		// This throws if no row named this level. A level with rows but no entry for anim returns
-		// null instead.
-		allAnimations[level].TryGetValue(anim, out info);
+		LWFAnimationInfo info = null;
+		// A level with no rows, or with rows but no entry for anim, returns null.
+		if (allAnimations.ContainsKey(level))
+			allAnimations[level].TryGetValue(anim, out info);
 		
         	return info;
 	}

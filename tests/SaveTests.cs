@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,22 @@ public class SaveTests : SceneTest
 
         foreach (string file in Directory.GetFiles(".", "BJs_SAVE_FILE_*.adat")) File.Delete(file);
         Assert.Null(Latest());
+
+        // on a phone the files go to the data folder, whose name may hold "app"
+        Directory.CreateDirectory("com.example.app");
+        Application.platform = RuntimePlatform.Android;
+        Application.persistentDataPath = "com.example.app/";
+        try
+        {
+            saveFile.Save();
+            Assert.Equal("player 4", Latest().playerSavedString);
+            Assert.Single(Directory.GetFiles("com.example.app"));
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.LinuxEditor;
+            Application.persistentDataPath = string.Empty;
+        }
     }
 
     [Fact]
@@ -81,5 +98,13 @@ public class SaveTests : SceneTest
             }
             Character.UpgradePlayer();
         }
+
+        // with no rows for the level, as when the flags file fails to load, nothing plays
+        foreach (System.Type sprite in new[] { typeof(WolfLWFSprite), typeof(WolfPackLWFSprite) })
+            ((System.Collections.IDictionary)sprite.GetField("allAnimations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        wolves.wolfLWF.PlayAnimation(WolfLWFSprite.Animations.Run);
+        wolves.wolfPackLWF.PlayAnimation(WolfPackLWFSprite.Animations.Run);
+        Assert.Equal(WolfLWFSprite.Animations.PostAttack, wolves.wolfLWF.currentAnimation);
+        Assert.Equal(WolfPackLWFSprite.Animations.IntroStart, wolves.wolfPackLWF.currentAnimation);
     }
 }

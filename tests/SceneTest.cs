@@ -8,20 +8,22 @@ using Xunit;
 // Each test starts the game afresh in its own folder, as example/ does, and reads what it printed.
 public abstract class SceneTest : IDisposable
 {
-    private readonly TextWriter console = Console.Out;
-    protected readonly StringWriter output = new StringWriter();
+    private readonly TextWriter console = Console.Out, errorConsole = Console.Error;
+    protected readonly StringWriter output = new StringWriter(), errors = new StringWriter();
     protected Host host;
 
     protected SceneTest()
     {
         Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("runner").FullName);
         Console.SetOut(output);
+        Console.SetError(errors);
         TutorialPanel.startGame = false;
     }
 
     public void Dispose()
     {
         Console.SetOut(console);
+        Console.SetError(errorConsole);
     }
 
     protected void Start(bool android = false)

@@ -37,6 +37,10 @@ public class StageTests : SceneTest
         Assert.Contains("play games: signed in", output.ToString());
         EnterStage();
         Assert.True(Distance > 0f, "touches start the stage");
+        // a finger with an id past the two touch slots is ignored
+        Input.touches.Add(new Touch { fingerId = 2, position = new Vector2(480, 300), phase = TouchPhase.Began });
+        host.Wait(Host.frameTime);
+        Assert.DoesNotContain("Exception", errors.ToString());
 
         WaitUntil(() => Distance > 1000f, 40f);
         Assert.Equal(StageID.Skateboard, StageController.instance.currentStage);
