@@ -102,8 +102,7 @@ public class WolfLWFSprite : LWFSprite
                 continue;
             }
 
-            // Enum.Parse returns a boxed enum, unboxed through int first.
-            Animations anim = (Animations)(int)enumVal;
+            Animations anim = (Animations)enumVal;
 
             // Columns two and three are start frame and frame count; a non-number throws here.
             int startFrame = Convert.ToInt32(rowSplit[1]);

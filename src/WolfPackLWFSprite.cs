@@ -79,11 +79,11 @@ public class WolfPackLWFSprite : LWFSprite
 			var parsedRow = ToolScript.ParseRow(row);
 			//parsed format for header: (animation name)(level number)
 			var header = parsedRow[0].Trim();
-			int sound = 1;
+			int level = 1;
 			// The level number is the last character of the first column, so only levels 0 to 9
 			// fit. If it is not a digit, TryParse writes 0 and the row is stored under level 0.
-			var soundString = header[header.Length-1].ToString();
-			int.TryParse(soundString, out sound);
+			var levelString = header[header.Length-1].ToString();
+			int.TryParse(levelString, out level);
 			// For example, "IntroLoop2" becomes "IntroLoop", stored under level 2.
 			header = header.Remove(header.Length-1); //should remove the number at the end
 
@@ -99,13 +99,13 @@ public class WolfPackLWFSprite : LWFSprite
 			var startFrame = Convert.ToInt32(parsedRow[1]);
 			var frameCount = Convert.ToInt32(parsedRow[2]);		
 			var animationInfo = new LWFAnimationInfo(animation, startFrame, frameCount);
-			if (!allAnimations.ContainsKey(sound) )
+			if (!allAnimations.ContainsKey(level) )
 			{
-				allAnimations[sound] = new Dictionary<Animations, LWFAnimationInfo>();	
+				allAnimations[level] = new Dictionary<Animations, LWFAnimationInfo>();	
 			}
 			// The table is static and shared by every sprite. A repeated name and level row
 			// overwrites the earlier one.
-			allAnimations[sound][animation] = animationInfo;
+			allAnimations[level][animation] = animationInfo;
 		}
 		infoInitialized = true;
 	}
