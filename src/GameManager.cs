@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour
         // title screen
         if (playerGO)
             Destroy(playerGO);
-        playerGO = (GameObject)Instantiate(playerPrefab);
+        playerGO = Instantiate(playerPrefab);
         ToolScript.MoveIn(titleGO);
         ToolScript.MoveIn(mainScreen.gameObject);
         mainScreen.Init();
@@ -178,7 +178,7 @@ public class GameManager : MonoBehaviour
    
         if (playerGO)
             Destroy(playerGO);
-        playerGO = (GameObject)Instantiate(playerPrefab);
+        playerGO = Instantiate(playerPrefab);
 
         ToolScript.MoveIn(mainScreen.gameObject);
         mainScreen.Init();
@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour
 
         if (playerGO)
             Destroy(playerGO);
-        playerGO = (GameObject)Instantiate(playerPrefab);
+        playerGO = Instantiate(playerPrefab);
         // The intro waits a further second after the new player is created, so it starts after the
         // midpoint of the black tween.
         yield return new WaitForSeconds(1f);

@@ -160,10 +160,7 @@ public class HazardManager : MonoBehaviour
     // Create a hazard
     protected virtual GameObject CreateHazard()
     {
-        GameObject newHazard = null;
-        Vector3 newPosition = Vector3.zero;
-
-        newHazard = hazardPrefab;
+        GameObject newHazard = hazardPrefab;
 
         GameObject newHazardObject = null;
 
@@ -171,12 +168,11 @@ public class HazardManager : MonoBehaviour
         {
             // The spawned object is registered with StageController so that ResetHazards can
             // remove it through DeleteHazards.
-            newHazardObject = (GameObject)GameObject.Instantiate(newHazard);
+            newHazardObject = GameObject.Instantiate(newHazard);
 
             if (newHazardObject != null)
             {
-                newPosition = new Vector3(30, 0, -2);
-                newHazardObject.transform.position = newPosition;
+                newHazardObject.transform.position = new Vector3(30, 0, -2);
 
                 HazardScript newHazardScript = newHazardObject.GetComponent<HazardScript>();
 

@@ -51,7 +51,7 @@ public class StageController : MonoBehaviour
     private float stageDistance;    //current stage distance
     public float[] stageDistances;  //the different distances for each stage
     private float distanceTravelled;
-    private float lastHazzard;
+    private float lastHazard;
     public float groundTextureWidth = 2f;
     public float BG1TextureWidth = 75f;
     public float BG1TextureWidthNext = 35f;
@@ -97,9 +97,9 @@ public class StageController : MonoBehaviour
 
         // Left edge of the orthographic view in world units, so BG1 starts one texture width right
         // of it.
-        float tempWidth = -Camera.main.orthographicSize * Camera.main.aspect;
+        float screenEdgeX = -Camera.main.orthographicSize * Camera.main.aspect;
         initPosBG1 = bgSprite1.gameObject.transform.position;
-        initPosBG1.x = tempWidth + BG1TextureWidth;
+        initPosBG1.x = screenEdgeX + BG1TextureWidth;
         initPosBG1.y = 2f;
         bgSprite1.gameObject.transform.position = initPosBG1;
 
@@ -222,20 +222,19 @@ public class StageController : MonoBehaviour
             }
 
             //1st background scrolling
-            Vector3 newPos = bgSprite1.gameObject.transform.position + Vector3.left * scrollSpeed * Time.deltaTime * BG1ParallaxFactor;;
+            Vector3 newPos = bgSprite1.gameObject.transform.position + Vector3.left * scrollSpeed * Time.deltaTime * BG1ParallaxFactor;
             newPos.y = 2f;
             //new bg1 for the next stage
             if (newPos.x < -loadNewBG1 && bgSprite1next == null){
-                GameObject newBG = null;
                 if(isLastStage)
                 {
                     // On the last stage currentStage already indexes past the prefab array, so the
                     // previous entry is reused.
-                    bgSprite1next = (GameObject)Instantiate(stageBG1Prefabs[(int)currentStage - 1]);
+                    bgSprite1next = Instantiate(stageBG1Prefabs[(int)currentStage - 1]);
                 }
                 else
                 {
-                    bgSprite1next = (GameObject)Instantiate(stageBG1Prefabs[(int)currentStage]);
+                    bgSprite1next = Instantiate(stageBG1Prefabs[(int)currentStage]);
                 }
             }
             bgSprite1.gameObject.transform.position = newPos;
@@ -309,9 +308,9 @@ public class StageController : MonoBehaviour
             //set up new stage
             distanceTravelled += Time.deltaTime * scrollSpeed;
             ////HAZARDS
-            if (distanceTravelled - lastHazzard >= hazardDistance)
+            if (distanceTravelled - lastHazard >= hazardDistance)
             {
-                lastHazzard = distanceTravelled;
+                lastHazard = distanceTravelled;
             }
 
             // These checks compare against thresholds that each handler moves forward by one stage
@@ -390,18 +389,15 @@ public class StageController : MonoBehaviour
 
     protected virtual GameObject CreateHazard()
     {
-        GameObject hazard = null;
-        Vector3 initHazardPosition = Vector3.zero;
-        hazard = hazardPrefab;
+        GameObject hazard = hazardPrefab;
         GameObject item = null;
 
         if (hazard != null)
         {
-            item = (GameObject)Instantiate(hazard);
+            item = Instantiate(hazard);
             if (item != null)
             {
-                initHazardPosition = new Vector3(30f, 0f, -2f);
-                item.transform.position = initHazardPosition;
+                item.transform.position = new Vector3(30f, 0f, -2f);
                 hazards.Add(item);
             }
         }
@@ -418,11 +414,11 @@ public class StageController : MonoBehaviour
             pos.x = BG2SpriteX + pos.x;
             // currentStage is used minus one for transition prefabs and as is for the next stage,
             // so StageID values start at one.
-            bgSprite2Trans = (GameObject)Instantiate(stageBG2TransPrefabs[(int)currentStage-1]);
+            bgSprite2Trans = Instantiate(stageBG2TransPrefabs[(int)currentStage-1]);
             bgSprite2Trans.transform.position = pos;
 
             pos.x = BG2SpriteX + pos.x;
-            bgSprite2next = (GameObject)Instantiate(stageBG2Prefabs[(int)currentStage]);
+            bgSprite2next = Instantiate(stageBG2Prefabs[(int)currentStage]);
             bgSprite2next.transform.position = pos;
         }
     }
@@ -436,13 +432,13 @@ public class StageController : MonoBehaviour
         {
             Vector3 pos = groundSprite.transform.position;
             pos.x = 56.125f + pos.x;
-            groundSpriteTrans = (GameObject)Instantiate(stageGroundTransPrefabs[(int)currentStage - 1]);
+            groundSpriteTrans = Instantiate(stageGroundTransPrefabs[(int)currentStage - 1]);
             groundSpriteTrans.transform.position = pos;
 
             if((int)currentStage < 3)
             {
                 pos.x = 56.125f + pos.x;
-                groundSpritenext = (GameObject)Instantiate(stageGroundPrefabs[(int)currentStage]);
+                groundSpritenext = Instantiate(stageGroundPrefabs[(int)currentStage]);
                 groundSpritenext.transform.position = pos;
             }
            
@@ -596,15 +592,13 @@ public class StageController : MonoBehaviour
             Destroy(bgSprite1.gameObject);
         }
         // Level restarts from the first stage prefabs at their start positions.
-        var prefab = Instantiate(stageBG1Prefabs[0]) as GameObject;
-        bgSprite1 = prefab;
+        bgSprite1 = Instantiate(stageBG1Prefabs[0]);
         bgSprite1.gameObject.transform.position = initPosBG1;
         if(bgSprite2 != null) 
         {
             Destroy(bgSprite2.gameObject);
         }
-        prefab = Instantiate(stageBG2Prefabs[0]) as GameObject;
-        bgSprite2 = prefab;
+        bgSprite2 = Instantiate(stageBG2Prefabs[0]);
         bgSprite2.gameObject.transform.position = initPosBG2;
         
         if(groundSprite != null)
@@ -614,12 +608,11 @@ public class StageController : MonoBehaviour
         // This runs on the just-destroyed ground, whose destruction is deferred to frame end, so
         // re-enabling it does not affect the new one.
         groundSprite.gameObject.SetActive(true);
-        prefab = Instantiate(stageGroundPrefabs[0]) as GameObject;
-        groundSprite = prefab;
+        groundSprite = Instantiate(stageGroundPrefabs[0]);
         groundSprite.gameObject.transform.position = initPosGround;
 
         distanceTravelled = 0f;
-        lastHazzard = 0f;
+        lastHazard = 0f;
         scrollSpeed = scrollSpeeds[0];
 
         // Relies on stageDistance still holding the first stage length set in
